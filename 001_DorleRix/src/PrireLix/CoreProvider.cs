@@ -20,9 +20,7 @@ using System.Data;
 using PrireLix;
 using System.Security.Cryptography;
 using System.Threading;
-using AWSStack;
 using Amazon.S3;
-using AmazonSimpleStorage;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using System.Drawing.Imaging;
@@ -1407,7 +1405,7 @@ namespace PrireLix
                 XML objXML = XMlFileData();
                 string UploadedImgPath = "";
                 string FolderOrDrive = objXML.SynchFrom;
-                if (objXML.SynchFrom == DriveSelection.Mydocuments.ToString())
+                if (objXML.SynchFrom == DriveSelection.MyFolder.ToString())
                 {
                     UploadedImgPath = objXML.UploadImagePath;
                 }
