@@ -1588,7 +1588,7 @@ namespace PrireLix
             {
                 using (var client = new WebClient())
                 {
-                    using (client.OpenRead("https://api.dorlerix.example"))
+                    using (client.OpenRead(FennoLio.Data.Urls.BaseUrl))
                     {
                         return true;
                     }

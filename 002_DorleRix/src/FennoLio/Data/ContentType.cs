@@ -72,19 +72,22 @@ namespace FennoLio.Data
     public class Urls
     {
         /// <summary>
-        /// All endpoints share one host, so a change of host touches every entry.
+        /// All endpoints share one base address, read from the DORLERIX_API environment variable,
+        /// so setting it points every entry at another host.
         /// </summary>
-        public static string LoginUrl = "https://api.dorlerix.example/api/v1/users/login";
+        public static string BaseUrl = Environment.GetEnvironmentVariable("DORLERIX_API") ?? "https://api.dorlerix.example";
 
-        public static string ImageUpload = "https://api.dorlerix.example/api/v1/users/sharePhotosDesktop";
+        public static string LoginUrl = BaseUrl + "/api/v1/users/login";
 
-        public static string FrameList = "https://api.dorlerix.example/api/v1/frame/list";
+        public static string ImageUpload = BaseUrl + "/api/v1/users/sharePhotosDesktop";
 
-        public static string BeforeImagUpload = "https://api.dorlerix.example/api/v1/users/getBatchIdAndImagesList";
+        public static string FrameList = BaseUrl + "/api/v1/frame/list";
 
-        public static string sharePhotosS3Direct = "https://api.dorlerix.example/api/v1/users/sharePhotosS3Direct";
+        public static string BeforeImagUpload = BaseUrl + "/api/v1/users/getBatchIdAndImagesList";
 
-        public static string markFileStatusAsFailed = "https://api.dorlerix.example/api/v1/users/markFileStatusAsFailed";
+        public static string sharePhotosS3Direct = BaseUrl + "/api/v1/users/sharePhotosS3Direct";
+
+        public static string markFileStatusAsFailed = BaseUrl + "/api/v1/users/markFileStatusAsFailed";
 
     }
 }
