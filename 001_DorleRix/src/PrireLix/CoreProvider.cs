@@ -306,7 +306,7 @@ namespace PrireLix
         }
         /// <summary>
         /// Registers files already stored in S3 so the server shares them to frames. Failure
-        /// returns status false, and in TempMethod's Check branch the file is then not recorded, so
+        /// returns status false, and TempMethod then does not record the file, so
         /// a later scan tries it again.
         /// </summary>
         private ResponsePhotoShare sharePhotosS3Direct(string url, NameValueCollection values, List<RequestPhotoShare> objRB)
@@ -1551,8 +1551,8 @@ namespace PrireLix
         }
 
         /// <summary>
-        /// Returns the parent of SubFolderPath only when that parent is itself a SubRoots key.
-        /// Every other case returns an empty string, including a drive root, whose parent is null.
+        /// Returns the nearest folder above SubFolderPath that is a SubRoots key. When none is, the
+        /// walk ends at the drive root, whose parent is null, and an empty string is returned.
         /// </summary>
         public string SubFolderRecursion(string SubFolderPath)
         {
@@ -1566,9 +1566,7 @@ namespace PrireLix
                 }
                 else
                 {
-                    SubFolderRecursion(ParentPath);
-
-                    return string.Empty;
+                    return SubFolderRecursion(ParentPath);
                 }
 
 
@@ -1712,6 +1710,7 @@ namespace PrireLix
                                     while (TemperoryModelEveryTime.Synchronize == "false")
                                     {
                                         Thread.Sleep(60000);
+                                        TemperoryModelEveryTime = XMlFileData();
                                     }
                                 }
                             }
@@ -2057,7 +2056,7 @@ namespace PrireLix
                                     //Amazon Implementation Start
                                     List<BatchImages> lstBI = new List<BatchImages>();
                                     string ServerFileName = RenameFile(file);
-                                    lstBI.Add(new BatchImages() { fileName = RenameFile(file), filePath = file, fileType = "photo" });
+                                    lstBI.Add(new BatchImages() { fileName = ServerFileName, filePath = file, fileType = "photo" });
                                     var batchIDAndImageListRequest = new RequestBatchImages() { frameIds = TemperoryModelEveryTimes.FramesId, albumName = string.Empty, additionalInfo = "Windows Client 1.1", filesList = lstBI };
                                     var batchIdAndImageListResponse = getBatchIDAndImageList(Urls.BeforeImagUpload.ToString(), PictureValues, batchIDAndImageListRequest);
 
@@ -2105,12 +2104,14 @@ namespace PrireLix
                                                 message = "Image uploaded into S3"
                                             });
                                             var sharePhotosResponse = sharePhotosS3Direct(Urls.sharePhotosS3Direct.ToString(), PictureValues, lstRPS);
+                                            if (sharePhotosResponse.status)
+                                            {
+                                                PrintRes("true", file, TemperoryModelEveryTimes.FramesId, false);
+                                            }
                                         }
 
                                     }
                                     //Amazon Implementation End
-
-                                    PrintRes(batchIdAndImageListResponse.status.ToString(), file, TemperoryModelEveryTimes.FramesId, false);
                                 }
                                 else
                                 {
@@ -2337,7 +2338,7 @@ namespace PrireLix
         {
             var formDataBoundary = "----WebKitFormBoundaryfM0OlqJ6DWUZ8dVj";
             XML objXml = XMlFileData();
-            byte[] boundarybytes = Encoding.UTF8.GetBytes("\r\n" + formDataBoundary + "\r\n");
+            byte[] boundarybytes = Encoding.UTF8.GetBytes("\r\n--" + formDataBoundary + "\r\n");
             byte[] endbytes = boundarybytes;
             HttpWebRequest wr = (HttpWebRequest)WebRequest.Create(url);
             wr.ContentType = "multipart/form-data; boundary=" + formDataBoundary;
@@ -2357,6 +2358,7 @@ namespace PrireLix
                 string formdataTemplate = "Content-Disposition: form-data; name=\"{0}\"\r\n\r\n{1}";
                 formitem = string.Format(formdataTemplate, key, nvc[key]);
                 var formitembyte = Encoding.UTF8.GetBytes(formitem);
+                rs.Write(formitembyte, 0, formitembyte.Length);
             }
             rs.Write(boundarybytes, 0, boundarybytes.Length);
 

@@ -32,10 +32,10 @@ namespace FennoLio.Data
         public static string[] SpiltTextRemDuplicate = { "{@@@@@@}{@@@@@@}" };
         public static bool IsSystemShutDown = false;
         /// <summary>
-        /// This text is a regular expression, and the trailing $ anchors the match to the end of a
-        /// name.
+        /// This text is a regular expression: a dot and one of the extensions, anchored as one
+        /// group to the end of a name.
         /// </summary>
-        public static string UploadImageType = ".jpg|.jpeg|.png|.gif$";
+        public static string UploadImageType = @"\.(jpg|jpeg|png|gif)$";
         public static bool IsWindowOpen = false;
         public static bool IsInternetOn = false;
         /// <summary>
