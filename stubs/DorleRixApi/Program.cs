@@ -7,6 +7,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
@@ -148,7 +149,12 @@ namespace DorleRixApi
             {
                 return Refuse("Invalid email or password", out note);
             }
-            string token = Guid.NewGuid().ToString("N");
+            // The same token each time, so that a token saved by the program outlives a restart.
+            string token;
+            using (var sha = SHA256.Create())
+            {
+                token = BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(account.email + ":" + account.password))).Replace("-", "").ToLower();
+            }
             tokens[token] = account;
             note = "logged in " + account.email;
             return new { status = true, secretToken = token, message = "Login successful", fullName = account.fullName };
