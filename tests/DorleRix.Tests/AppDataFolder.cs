@@ -8,15 +8,18 @@ using Xunit;
 namespace DorleRix.Tests
 {
     /// <summary>
-    /// Points ContentType.ApplicationDataPath at a new temporary folder for each test.
+    /// Points ContentType.ApplicationDataPath at a new temporary folder for each test, which
+    /// also holds a photos folder with a subfolder "sub".
     /// </summary>
     public abstract class AppDataFolder : IDisposable
     {
         protected readonly string AppData = Path.Combine(Path.GetTempPath(), "dorlerix-" + Guid.NewGuid().ToString("N"));
+        protected readonly string Photos;
 
         protected AppDataFolder()
         {
-            Directory.CreateDirectory(AppData);
+            Photos = Path.Combine(AppData, "photos");
+            Directory.CreateDirectory(Path.Combine(Photos, "sub"));
             ContentType.ApplicationDataPath = AppData;
         }
 

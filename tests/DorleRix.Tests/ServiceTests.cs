@@ -19,16 +19,13 @@ namespace DorleRix.Tests
         private readonly StandIns standIns;
         private readonly CoreProvider core = new CoreProvider();
         private readonly EncryptDecrypt ed = new EncryptDecrypt();
-        private readonly string photos;
 
         public ServiceTests(StandIns standIns)
         {
             this.standIns = standIns;
-            photos = Path.Combine(AppData, "photos");
-            Directory.CreateDirectory(Path.Combine(photos, "sub"));
             ContentType.SubRoots.Clear();
-            ContentType.SubRoots.Add(photos, true);
-            ContentType.SubRoots.Add(Path.Combine(photos, "sub"), false);
+            ContentType.SubRoots.Add(Photos, true);
+            ContentType.SubRoots.Add(Path.Combine(Photos, "sub"), false);
         }
 
         /// <summary>
@@ -37,12 +34,12 @@ namespace DorleRix.Tests
         private void SignIn(string synchronize = "true")
         {
             LoginResponse login = core.getLoginState(Urls.LoginUrl, new NameValueCollection(), new LoginRequest { email = StandIns.Email, password = StandIns.Password });
-            core.SaveXML(ed.Encrypt(StandIns.Email), ed.Encrypt(StandIns.Password), ed.Encrypt(DateTime.Now.ToString()), ed.Encrypt(synchronize), ed.Encrypt(login.secretToken), ed.Encrypt(login.fullName), ed.Encrypt("MyFolder"), ed.Encrypt("Living room"), ed.Encrypt("101"), ed.Encrypt("True"), "", photos, "0");
+            core.SaveXML(ed.Encrypt(StandIns.Email), ed.Encrypt(StandIns.Password), ed.Encrypt(DateTime.Now.ToString()), ed.Encrypt(synchronize), ed.Encrypt(login.secretToken), ed.Encrypt(login.fullName), ed.Encrypt("MyFolder"), ed.Encrypt("Living room"), ed.Encrypt("101"), ed.Encrypt("True"), "", Photos, "0");
         }
 
         private void Photo(string relativePath)
         {
-            File.WriteAllBytes(Path.Combine(photos, relativePath), Guid.NewGuid().ToByteArray());
+            File.WriteAllBytes(Path.Combine(Photos, relativePath), Guid.NewGuid().ToByteArray());
         }
 
         private List<string> Notes(int skip, string path)
@@ -160,7 +157,7 @@ namespace DorleRix.Tests
         [Fact]
         public void SubFolderRecursionFindsTheRootTwoLevelsDown()
         {
-            Assert.Equal(Path.Combine(photos, "sub"), core.SubFolderRecursion(Path.Combine(photos, "sub", "deeper", "deepest")));
+            Assert.Equal(Path.Combine(Photos, "sub"), core.SubFolderRecursion(Path.Combine(Photos, "sub", "deeper", "deepest")));
             Assert.Equal(string.Empty, core.SubFolderRecursion(AppData));
         }
     }

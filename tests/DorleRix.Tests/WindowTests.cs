@@ -18,26 +18,23 @@ namespace DorleRix.Tests
     {
         private readonly StandIns standIns;
         private readonly CoreProvider core = new CoreProvider();
-        private readonly string photos;
 
         public WindowTests(StandIns standIns)
         {
             this.standIns = standIns;
-            photos = Path.Combine(AppData, "photos");
-            Directory.CreateDirectory(Path.Combine(photos, "sub"));
         }
 
         /// <summary>
         /// Logs in, picks the first frame and the photos folder, saves, and waits for the scan
         /// that the hidden window starts.
         /// </summary>
-        private static void LogInAndSave(DorleRix window, string photos)
+        private void LogInAndSave(DorleRix window)
         {
             window.txtEmail.Text = StandIns.Email;
             window.txtPassword.Text = StandIns.Password;
             window.btnLogin_Click(null, EventArgs.Empty);
             window.cmbFrame.SelectedIndex = 0;
-            window.txtFolder.Text = photos;
+            window.txtFolder.Text = Photos;
             ContentType.IsWindowOpen = false;
             ContentType.IsRecursionRunning = true;
             window.btnSave_Click(null, EventArgs.Empty);
@@ -47,7 +44,7 @@ namespace DorleRix.Tests
         [Fact]
         public void LoggingInAndSavingSendsThePhotosOfTheChosenFolder()
         {
-            File.WriteAllBytes(Path.Combine(photos, "sub", "a.jpg"), Guid.NewGuid().ToByteArray());
+            File.WriteAllBytes(Path.Combine(Photos, "sub", "a.jpg"), Guid.NewGuid().ToByteArray());
             int seen = standIns.Lines().Count;
             using (var window = new DorleRix())
             {
@@ -56,14 +53,14 @@ namespace DorleRix.Tests
                 window.btnLogin_Click(null, EventArgs.Empty);
                 Assert.Equal("Invalid email or password", window.lblLoginMessage.Text);
 
-                LogInAndSave(window, photos);
+                LogInAndSave(window);
                 Assert.Contains("a.jpg", window.noImageToolStripMenuItem.Text);
             }
 
             XML xml = core.XMlFileData();
-            Assert.Equal(new[] { StandIns.Email, photos, "Living room", "101", "true", "0", "MyFolder", "1" },
+            Assert.Equal(new[] { StandIns.Email, Photos, "Living room", "101", "true", "0", "MyFolder", "1" },
                 new[] { xml.UserName, xml.UploadImagePath, xml.Frame, xml.FramesId, xml.Synchronize, xml.FolderSubFolder, xml.SynchFrom, xml.IsLogin });
-            Assert.Equal(new Dictionary<string, bool> { { photos, true }, { Path.Combine(photos, "sub"), false } }, ContentType.SubRoots);
+            Assert.Equal(new Dictionary<string, bool> { { Photos, true }, { Path.Combine(Photos, "sub"), false } }, ContentType.SubRoots);
             Assert.Single(standIns.Lines(seen), l => l.Contains("sharePhotosS3Direct 200 shared") && l.EndsWith("to frame 101"));
         }
 
@@ -72,10 +69,10 @@ namespace DorleRix.Tests
         {
             using (var window = new DorleRix())
             {
-                LogInAndSave(window, photos);
+                LogInAndSave(window);
                 window.logOutToolStripMenuItem_Click(null, EventArgs.Empty);
                 ContentType.IsWindowOpen = false;
-                File.WriteAllBytes(Path.Combine(photos, "a.jpg"), Guid.NewGuid().ToByteArray());
+                File.WriteAllBytes(Path.Combine(Photos, "a.jpg"), Guid.NewGuid().ToByteArray());
                 int seen = standIns.Lines().Count;
 
                 core.UploadImg();
