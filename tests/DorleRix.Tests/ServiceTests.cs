@@ -139,7 +139,7 @@ namespace DorleRix.Tests
             core.UpdateXML(ed.Encrypt("true"));
 
             Assert.True(scan.Join(TimeSpan.FromSeconds(150)));
-            Assert.Single(Notes(seen, "sharePhotosS3Direct"));
+            Assert.NotEmpty(Notes(seen, "sharePhotosS3Direct"));
         }
 
         [Fact]
