@@ -32,13 +32,12 @@ namespace DorleRixApi
     }
 
     /// <summary>
-    /// A file named in a batch: its object name in S3, its frames, and whether it failed or was
-    /// shared.
+    /// A file named in a batch: its object name in S3, the account that asked, and whether it
+    /// failed or was shared.
     /// </summary>
     public class BatchFile
     {
         public string fileName;
-        public string batchId;
         public Account account;
         public bool failed;
         public bool shared;
@@ -183,7 +182,7 @@ namespace DorleRixApi
             {
                 string uniqueId = Guid.NewGuid().ToString("N");
                 string fileName = (string)file["fileName"];
-                batchFiles[uniqueId] = new BatchFile { fileName = fileName, batchId = batchId, account = account };
+                batchFiles[uniqueId] = new BatchFile { fileName = fileName, account = account };
                 filesList.Add(new { fileName = fileName, filePath = S3Address + fileName, uniqueId = uniqueId, fileType = (string)file["fileType"] });
             }
             note = batchId + " with " + filesList.Count + " files";
