@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using PrireLix;
 using Xunit;
@@ -59,6 +60,16 @@ namespace DorleRix.Tests
             Assert.Equal(51.51, latLong[0], 6);
             Assert.Equal(-0.125, latLong[1], 6);
             Assert.Null(core.GetLatLongFromImage(DataFile("plain.jpg")));
+        }
+
+        [Fact]
+        public void AddOrUpdateDictionaryEntryRetryCountsEachKeyApart()
+        {
+            var retries = new Dictionary<string, int>();
+
+            Assert.Equal(1, core.AddOrUpdateDictionaryEntryRetry(retries, "a.jpg"));
+            Assert.Equal(2, core.AddOrUpdateDictionaryEntryRetry(retries, "a.jpg"));
+            Assert.Equal(1, core.AddOrUpdateDictionaryEntryRetry(retries, "b.jpg"));
         }
     }
 }

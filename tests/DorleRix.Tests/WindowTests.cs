@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using FennoLio.Data;
 using FennoLio.Model;
 using PrireLix;
@@ -62,6 +63,51 @@ namespace DorleRix.Tests
                 new[] { xml.UserName, xml.UploadImagePath, xml.Frame, xml.FramesId, xml.Synchronize, xml.FolderSubFolder, xml.SynchFrom, xml.IsLogin });
             Assert.Equal(new Dictionary<string, bool> { { Photos, true }, { Path.Combine(Photos, "sub"), false } }, ContentType.SubRoots);
             Assert.Single(standIns.Lines(seen), l => l.Contains("sharePhotosS3Direct 200 shared") && l.EndsWith("to frame 101"));
+        }
+
+        [Fact]
+        public void AShownWindowPausesTheScanUntilItIsHiddenAgain()
+        {
+            using (var window = new DorleRix())
+            {
+                LogInAndSave(window);
+                File.WriteAllBytes(Path.Combine(Photos, "b.jpg"), Guid.NewGuid().ToByteArray());
+                int seen = standIns.Lines().Count;
+                window.Show();
+                Assert.True(ContentType.IsWindowOpen);
+
+                core.UploadImg(window);
+                Assert.DoesNotContain(standIns.Lines(seen), l => l.Contains("getBatchIdAndImagesList"));
+
+                ContentType.IsRecursionRunning = true;
+                window.btnSave_Click(null, EventArgs.Empty);
+                Assert.False(ContentType.IsWindowOpen);
+                Assert.True(SpinWait.SpinUntil(() => !ContentType.IsRecursionRunning, 60000));
+                Assert.Single(standIns.Lines(seen), l => l.Contains("sharePhotosS3Direct 200 shared"));
+                Assert.Contains("b.jpg", window.noImageToolStripMenuItem.Text);
+            }
+        }
+
+        [Fact]
+        public void ASavedLoginStartsHiddenAndSendsWithNoClick()
+        {
+            using (var window = new DorleRix())
+            {
+                LogInAndSave(window);
+            }
+            File.WriteAllBytes(Path.Combine(Photos, "sub", "c.jpg"), Guid.NewGuid().ToByteArray());
+            int seen = standIns.Lines().Count;
+            using (var window = new DorleRix())
+            {
+                ContentType.IsRecursionRunning = true;
+                window.Show();
+                Application.DoEvents();
+
+                Assert.False(window.Visible);
+                Assert.True(SpinWait.SpinUntil(() => !ContentType.IsRecursionRunning, 60000));
+                Assert.Single(standIns.Lines(seen), l => l.Contains("sharePhotosS3Direct 200 shared"));
+                Assert.Contains("c.jpg", window.noImageToolStripMenuItem.Text);
+            }
         }
 
         [Fact]
