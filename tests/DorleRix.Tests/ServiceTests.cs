@@ -101,6 +101,9 @@ namespace DorleRix.Tests
             seen = standIns.Lines().Count;
             core.UploadImg();
             Assert.Empty(Notes(seen, "getBatchIdAndImagesList"));
+
+            Assert.True(AmazonUploader.sendMyFileToS3(DataFile("plain.jpg"), ContentType.bucketName, "sub", "plain.jpg"));
+            Assert.Contains("sub/plain.jpg", standIns.BucketKeys());
         }
 
         [Fact]

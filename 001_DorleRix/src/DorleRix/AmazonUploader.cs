@@ -49,7 +49,7 @@ namespace DorleRix
             PutObjectRequest request = new PutObjectRequest
             {
                 BucketName = bucketName,
-                Key = fileNameInS3,
+                Key = string.IsNullOrEmpty(subDirectoryInBucket) ? fileNameInS3 : subDirectoryInBucket + "/" + fileNameInS3,
                 FilePath = localFilePath,
                 ContentType = "text/plain"
             };
