@@ -5,6 +5,8 @@ namespace DorleRix
     using Amazon;
     using System.Xml.Serialization;
     using Amazon.S3;
+    using Amazon.S3.Util;
+    using System.IO;
 
     public static class AmazonUploader
     {
@@ -51,7 +53,7 @@ namespace DorleRix
                 BucketName = bucketName,
                 Key = string.IsNullOrEmpty(subDirectoryInBucket) ? fileNameInS3 : subDirectoryInBucket + "/" + fileNameInS3,
                 FilePath = localFilePath,
-                ContentType = "text/plain"
+                ContentType = AmazonS3Util.MimeTypeFromExtension(Path.GetExtension(localFilePath))
             };
 
             // Success means only that no exception was thrown; the response is not inspected.
