@@ -83,5 +83,8 @@ namespace System.Data.OleDb
         internal OleDbDataReader(List<object[]> rows) { this.rows = rows; }
 
         public bool Read() { return ++position < rows.Count; }
+
+        // The rows were read in full when the command ran, so nothing is left open.
+        public void Close() { }
     }
 }

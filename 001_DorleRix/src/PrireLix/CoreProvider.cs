@@ -1668,8 +1668,11 @@ namespace PrireLix
                                     command.Parameters.AddWithValue("@user_Token", TempXMl.secretToken ?? string.Empty);
                                     command.Parameters.AddWithValue("@ImgHashCode", hashOfTheFile);
                                     OleDbDataReader objReader = command.ExecuteReader();
+                                    bool isRecorded = objReader.Read();
+                                    objReader.Close();
+                                    connection.Close();
 
-                                    if (objReader.Read() == false)
+                                    if (isRecorded == false)
                                     {
                                         // The CurrentExecution entry keeps the same file from
                                         // being handled twice at once. Dictionary.Add would throw
@@ -1845,8 +1848,11 @@ namespace PrireLix
                                 command.Parameters.AddWithValue("@user_Token", TemperoryModelEveryTimes.secretToken ?? string.Empty);
                                 command.Parameters.AddWithValue("@ImgHashCode", hashOfTheFile);
                                 OleDbDataReader objReader = command.ExecuteReader();
+                                bool isRecorded = objReader.Read();
+                                objReader.Close();
+                                connection.Close();
 
-                                if (objReader.Read() == false)
+                                if (isRecorded == false)
                                 {
                                     FennoLio.Data.ContentType.CurrentUploadedImage = file.Split('\\').Last();
                                     try
@@ -2014,8 +2020,11 @@ namespace PrireLix
                                 command.Parameters.AddWithValue("@user_Token", TemperoryModelEveryTimes.secretToken ?? string.Empty);
                                 command.Parameters.AddWithValue("@ImgHashCode", hashOfTheFile);
                                 OleDbDataReader objReader = command.ExecuteReader();
+                                bool isRecorded = objReader.Read();
+                                objReader.Close();
+                                connection.Close();
 
-                                if (objReader.Read() == false)
+                                if (isRecorded == false)
                                 {
                                     FennoLio.Data.ContentType.CurrentUploadedImage = file.Split('\\').Last();
                                     try
