@@ -476,6 +476,8 @@ namespace PrireLix
                 string data;
                 StreamReader Reader = new StreamReader(httpWebResponse.GetResponseStream());
                 data = Reader.ReadToEnd();
+                Reader.Close();
+                httpWebResponse.Close();
                 var item = JsonConvert.DeserializeObject(data);                
                 var lst = new List<FrameList>();
                 JObject joResponse = JObject.Parse(data);
@@ -1094,6 +1096,8 @@ namespace PrireLix
                     string data;
                     StreamReader Reader = new StreamReader(httpWebResponse.GetResponseStream());
                     data = Reader.ReadToEnd();
+                    Reader.Close();
+                    httpWebResponse.Close();
                     dynamic item = JsonConvert.DeserializeObject(data);
 
                     objRes.Status = item.status;
