@@ -2401,6 +2401,8 @@ namespace PrireLix
                 Stream stream2 = wresp.GetResponseStream();
                 StreamReader reader2 = new StreamReader(stream2);
                 string resp = reader2.ReadToEnd();
+                reader2.Close();
+                wresp.Close();
 
                 return resp;
             }
