@@ -79,8 +79,6 @@ namespace PrireLix
                 values.Add("imageTags", "sender:" + objXml.fullName + ",origin:windows");
                 values.Add("imageuploadedType", "client");
                 values.Add("imagelocation", "");
-                values.Add("picture_taken_date", "");
-                values.Add("picture_modified_date", "");
                 values.Add("title", FileName);
 
                 // The tick count in hex makes the boundary differ per request. The boundary must
