@@ -553,9 +553,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement Status = document.CreateElement("FrameId");
-                Status.InnerText = FrameId;
-                document.DocumentElement.AppendChild(Status);
+                XmlElement FrameIdNode = document.CreateElement("FrameId");
+                FrameIdNode.InnerText = FrameId;
+                document.DocumentElement.AppendChild(FrameIdNode);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
@@ -584,9 +584,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement FramesId = document.CreateElement("Status");
-                FramesId.InnerText = Status;
-                document.DocumentElement.AppendChild(FramesId);
+                XmlElement StatusNode = document.CreateElement("Status");
+                StatusNode.InnerText = Status;
+                document.DocumentElement.AppendChild(StatusNode);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
@@ -754,9 +754,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement password = document.CreateElement("NewFolderPath");
-                password.InnerText = NewPath;
-                document.DocumentElement.AppendChild(password);
+                XmlElement NewFolderPath = document.CreateElement("NewFolderPath");
+                NewFolderPath.InnerText = NewPath;
+                document.DocumentElement.AppendChild(NewFolderPath);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
@@ -768,7 +768,7 @@ namespace PrireLix
         /// <summary>
         /// MainFolderPath is plain text. SaveXML resets it to empty.
         /// </summary>
-        public void UpdateMailFolderPath(string NewPath)
+        public void UpdateMainFolderPath(string NewPath)
         {
             try
             {
@@ -785,9 +785,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement password = document.CreateElement("MainFolderPath");
-                password.InnerText = NewPath;
-                document.DocumentElement.AppendChild(password);
+                XmlElement MainFolderPath = document.CreateElement("MainFolderPath");
+                MainFolderPath.InnerText = NewPath;
+                document.DocumentElement.AppendChild(MainFolderPath);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
@@ -816,9 +816,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement password = document.CreateElement("NewImageName");
-                password.InnerText = ImgName;
-                document.DocumentElement.AppendChild(password);
+                XmlElement NewImageName = document.CreateElement("NewImageName");
+                NewImageName.InnerText = ImgName;
+                document.DocumentElement.AppendChild(NewImageName);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
@@ -830,7 +830,7 @@ namespace PrireLix
         /// <summary>
         /// FrameLoadCount is plain text. SaveXML resets it to "1".
         /// </summary>
-        public void UpdateFrameLoadCount(string Status)
+        public void UpdateFrameLoadCount(string Count)
         {
             try
             {
@@ -847,9 +847,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement FL = document.CreateElement("FrameLoadCount");
-                FL.InnerText = Status;
-                document.DocumentElement.AppendChild(FL);
+                XmlElement FrameLoadCount = document.CreateElement("FrameLoadCount");
+                FrameLoadCount.InnerText = Count;
+                document.DocumentElement.AppendChild(FrameLoadCount);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
@@ -878,9 +878,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement FC = document.CreateElement("FrameCount");
-                FC.InnerText = Count;
-                document.DocumentElement.AppendChild(FC);
+                XmlElement FrameCount = document.CreateElement("FrameCount");
+                FrameCount.InnerText = Count;
+                document.DocumentElement.AppendChild(FrameCount);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
@@ -909,9 +909,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement FC = document.CreateElement("UploadingOnOff");
-                FC.InnerText = UploadingOnOff;
-                document.DocumentElement.AppendChild(FC);
+                XmlElement UploadingOnOffNode = document.CreateElement("UploadingOnOff");
+                UploadingOnOffNode.InnerText = UploadingOnOff;
+                document.DocumentElement.AppendChild(UploadingOnOffNode);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
@@ -973,9 +973,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement ILogin = document.CreateElement("FolderSubFolder");
-                ILogin.InnerText = FolderSubFolder;
-                document.DocumentElement.AppendChild(ILogin);
+                XmlElement FolderSubFolderNode = document.CreateElement("FolderSubFolder");
+                FolderSubFolderNode.InnerText = FolderSubFolder;
+                document.DocumentElement.AppendChild(FolderSubFolderNode);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
@@ -1035,9 +1035,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement IsFrameCapacityFull = document.CreateElement("OutOfCapacity");
-                IsFrameCapacityFull.InnerText = OutOfCapacity;
-                document.DocumentElement.AppendChild(IsFrameCapacityFull);
+                XmlElement OutOfCapacityNode = document.CreateElement("OutOfCapacity");
+                OutOfCapacityNode.InnerText = OutOfCapacity;
+                document.DocumentElement.AppendChild(OutOfCapacityNode);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
@@ -1177,12 +1177,12 @@ namespace PrireLix
         }
         /// <summary>
         /// Writes a fresh XMLDB.xml and replaces the whole file. Only FolderPath is encrypted here.
-        /// Email, Password, Time, ScynronizeOnOff, secretToken, fullName, SynchFrom, frame, frameId
+        /// Email, Password, Time, SynchronizeOnOff, secretToken, fullName, SynchFrom, frame, frameId
         /// and Status are stored as passed, but XMlFileData decrypts them, so callers must pass
         /// them encrypted. Every other flag is reset to its starting value, and errors are
         /// swallowed.
         /// </summary>
-        public void SaveXML(string Email, string Password, string Time, string ScynronizeOnOff, string secretToken, string fullName, string SynchFrom, string frame, string frameId, string Status, string ImageNameList, string FolderPath,string FolderSubFolder)
+        public void SaveXML(string Email, string Password, string Time, string SynchronizeOnOff, string secretToken, string fullName, string SynchFrom, string frame, string frameId, string Status, string ImageNameList, string FolderPath,string FolderSubFolder)
         {
             try
             {
@@ -1199,7 +1199,7 @@ namespace PrireLix
                 time.InnerText = Time;
                 document.DocumentElement.AppendChild(time);
                 XmlElement synchronize = document.CreateElement("synchronize");
-                synchronize.InnerText = ScynronizeOnOff;
+                synchronize.InnerText = SynchronizeOnOff;
                 document.DocumentElement.AppendChild(synchronize);
                 XmlElement secretTokenNode = document.CreateElement("secretToken");
                 secretTokenNode.InnerText = secretToken;
@@ -1210,18 +1210,18 @@ namespace PrireLix
                 XmlElement fName = document.CreateElement("FullName");
                 fName.InnerText = fullName;
                 document.DocumentElement.AppendChild(fName);
-                XmlElement synchForm = document.CreateElement("SynchFrom");
-                synchForm.InnerText = SynchFrom;
-                document.DocumentElement.AppendChild(synchForm);
+                XmlElement synchFrom = document.CreateElement("SynchFrom");
+                synchFrom.InnerText = SynchFrom;
+                document.DocumentElement.AppendChild(synchFrom);
                 XmlElement Frames = document.CreateElement("Frame");
                 Frames.InnerText = frame;
                 document.DocumentElement.AppendChild(Frames);
                 XmlElement FramesId = document.CreateElement("FrameId");
                 FramesId.InnerText = frameId;
                 document.DocumentElement.AppendChild(FramesId);
-                XmlElement Statuss = document.CreateElement("Status");
-                Statuss.InnerText = Status;
-                document.DocumentElement.AppendChild(Statuss);
+                XmlElement StatusNode = document.CreateElement("Status");
+                StatusNode.InnerText = Status;
+                document.DocumentElement.AppendChild(StatusNode);
                 XmlElement ImageNameLists = document.CreateElement("ImageNameList");
                 ImageNameLists.InnerText = ImageNameList;
                 document.DocumentElement.AppendChild(ImageNameLists);
@@ -1275,7 +1275,7 @@ namespace PrireLix
         /// synchronize is decrypted on read and compared with "true" and "false" in Recursion and
         /// TempMethod, so pass it encrypted.
         /// </summary>
-        public void UpdateXML(string ScynronizeOnOff)
+        public void UpdateXML(string SynchronizeOnOff)
         {
             try
             {
@@ -1293,7 +1293,7 @@ namespace PrireLix
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement synchronize = document.CreateElement("synchronize");
-                synchronize.InnerText = ScynronizeOnOff;
+                synchronize.InnerText = SynchronizeOnOff;
                 document.DocumentElement.AppendChild(synchronize);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
@@ -1771,9 +1771,9 @@ namespace PrireLix
                     string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
-                XmlElement ImagePath = document.CreateElement("IsCongratulationScreenOpen");
-                ImagePath.InnerText = IsCongratulationScreenOpen;
-                document.DocumentElement.AppendChild(ImagePath);
+                XmlElement IsCongratulationScreenOpenNode = document.CreateElement("IsCongratulationScreenOpen");
+                IsCongratulationScreenOpenNode.InnerText = IsCongratulationScreenOpen;
+                document.DocumentElement.AppendChild(IsCongratulationScreenOpenNode);
                 document.PreserveWhitespace = true;
                 document.Save(Path.Combine(AppPath, "XMLDB.xml"));
             }
