@@ -151,11 +151,11 @@ namespace PrireLix
                     string json = reader.ReadToEnd();
                     dynamic item = JsonConvert.DeserializeObject(json);
                     // Both flags change only when the reply has both fields. Otherwise the
-                    // previous values stay in force and keep gating Recursion and TempMethod.
+                    // previous values stay in force and keep gating Recursion and UploadFile.
                     if (item.IsCapasityFull != null && item.IsFrameDeleted != null)
                     {
                         string isCapasityFull = item.IsCapasityFull;
-                        // While either static flag is set, Recursion and TempMethod upload
+                        // While either static flag is set, Recursion and UploadFile upload
                         // nothing.
                         FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull = item.IsCapasityFull;
                         FennoLio.Data.ContentType.IsFrameDeleted = item.IsFrameDeleted;
@@ -183,7 +183,7 @@ namespace PrireLix
         /// <summary>
         /// Asks the server for a batch id and the storage target of each listed file. filesList
         /// travels as one form field holding JSON. Any failure, including a body that does not fit
-        /// ResponseBatchImages, gives status false, and TempMethod then skips the upload.
+        /// ResponseBatchImages, gives status false, and UploadFile then skips the upload.
         /// </summary>
         private ResponseBatchImages getBatchIDAndImageList(string url, NameValueCollection values, RequestBatchImages objRB)
         {
@@ -304,7 +304,7 @@ namespace PrireLix
         }
         /// <summary>
         /// Registers files already stored in S3 so the server shares them to frames. Failure
-        /// returns status false, and TempMethod then does not record the file, so
+        /// returns status false, and UploadFile then does not record the file, so
         /// a later scan tries it again.
         /// </summary>
         private ResponsePhotoShare sharePhotosS3Direct(string url, NameValueCollection values, List<RequestPhotoShare> objRB)
@@ -890,7 +890,7 @@ namespace PrireLix
             }
         }
         /// <summary>
-        /// UploadingOnOff is plain text. TempMethod sets it to "true" before each attempt.
+        /// UploadingOnOff is plain text. UploadFile sets it to "true" before each attempt.
         /// </summary>
         public void UpdateUploadingOnOff(string UploadingOnOff)
         {
@@ -921,7 +921,7 @@ namespace PrireLix
             }
         }
         /// <summary>
-        /// IsLogin is plain text. UploadImg, Recursion and PrintRes act only when it reads exactly
+        /// IsLogin is plain text. UploadImg, Recursion and RecordResult act only when it reads exactly
         /// "1".
         /// </summary>
         public void UpdateIsLogin(string IsLogin)
@@ -1273,7 +1273,7 @@ namespace PrireLix
         }
         /// <summary>
         /// synchronize is decrypted on read and compared with "true" and "false" in Recursion and
-        /// TempMethod, so pass it encrypted.
+        /// UploadFile, so pass it encrypted.
         /// </summary>
         public void UpdateXML(string SynchronizeOnOff)
         {
@@ -1601,7 +1601,7 @@ namespace PrireLix
         }
 
         /// <summary>
-        /// Scans one folder and hands unsent matching files to TempMethod. Settings are re-read for
+        /// Scans one folder and hands unsent matching files to UploadFile. Settings are re-read for
         /// every file, so toggling sync, logging out or a frame-full flag takes effect between
         /// files.
         /// </summary>
@@ -1662,7 +1662,7 @@ namespace PrireLix
                                     // A file counts as sent only when path, frame id, token and
                                     // hash all match one row. The same photo is uploaded again for
                                     // another frame, another account or another path. The quote
-                                    // replacement must stay identical to the one in PrintRes's
+                                    // replacement must stay identical to the one in RecordResult's
                                     // insert, or lookups never match.
                                     OleDbCommand command = new OleDbCommand("select Id from Image_Url where uRL=? and frame_Id=? and user_Token=? and ImgHashCode=?", connection);
                                     command.Parameters.AddWithValue("@uRL", file.Replace("'", "-"));
@@ -1679,14 +1679,14 @@ namespace PrireLix
                                         // The CurrentExecution entry keeps the same file from
                                         // being handled twice at once. Dictionary.Add would throw
                                         // on a second add, and the entry is removed after
-                                        // TempMethod returns.
+                                        // UploadFile returns.
                                         if (FennoLio.Data.ContentType.CurrentExecution.Where(x => x.Key == "Recursion-" + file).Count() > 0)
                                         {
                                             continue;
                                         }
                                         FennoLio.Data.ContentType.CurrentExecution.Add("Recursion-" + file, true);
 
-                                        TempMethod(file, Status, TemperoryModelEveryTime, frm);
+                                        UploadFile(file, Status, TemperoryModelEveryTime, frm);
                                         // After the last file of the folder, the menu shows the
                                         // latest CurrentUploadedImage.
                                         if (i == files.Count() - 1)
@@ -1794,7 +1794,7 @@ namespace PrireLix
         /// used for subfolder files and does not consult IsWindowOpen. Check false, used for the
         /// root folder, skips the file while the window is open.
         /// </summary>
-        private void TempMethod(string file, bool Check, XML TemperoryModelEveryTime, DorleRix.DorleRix frm)
+        private void UploadFile(string file, bool Check, XML TemperoryModelEveryTime, DorleRix.DorleRix frm)
         {
             try
             {
@@ -1839,7 +1839,7 @@ namespace PrireLix
                             try
                             {
                                 // Same lookup as in Recursion, repeated just before upload. A file
-                                // already recorded goes to PrintRes with differ true.
+                                // already recorded goes to RecordResult with differ true.
                                 string hashOfTheFile = Sha256HashFile(file);
 
                                 OleDbConnection connection = msAccessDataProvider.dbConnection();//improvement
@@ -1938,7 +1938,7 @@ namespace PrireLix
 
                                             var objIsMarked = reportFailedImageList(Urls.markFileStatusAsFailed.ToString(), PictureValues, failedFiles);
                                         }
-                                        // A file is recorded through PrintRes only after it
+                                        // A file is recorded through RecordResult only after it
                                         // reached S3 and was shared. That record is what makes
                                         // later scans skip it.
                                         if (flag)
@@ -1968,7 +1968,7 @@ namespace PrireLix
                                             var sharePhotosResponse = sharePhotosS3Direct(Urls.sharePhotosS3Direct.ToString(), PictureValues, lstRPS);
                                             if (sharePhotosResponse.status)
                                             {                                               
-                                                PrintRes("true", file, TemperoryModelEveryTimes.FramesId, false);
+                                                RecordResult("true", file, TemperoryModelEveryTimes.FramesId, false);
                                             }
                                         }
 
@@ -1977,7 +1977,7 @@ namespace PrireLix
                                 }
                                 else
                                 {
-                                    PrintRes("false", file, TemperoryModelEveryTimes.FramesId, true);
+                                    RecordResult("false", file, TemperoryModelEveryTimes.FramesId, true);
 
                                 }
                             }
@@ -2117,7 +2117,7 @@ namespace PrireLix
                                             var sharePhotosResponse = sharePhotosS3Direct(Urls.sharePhotosS3Direct.ToString(), PictureValues, lstRPS);
                                             if (sharePhotosResponse.status)
                                             {
-                                                PrintRes("true", file, TemperoryModelEveryTimes.FramesId, false);
+                                                RecordResult("true", file, TemperoryModelEveryTimes.FramesId, false);
                                             }
                                         }
 
@@ -2126,7 +2126,7 @@ namespace PrireLix
                                 }
                                 else
                                 {
-                                    PrintRes("false", file, TemperoryModelEveryTimes.FramesId, true);
+                                    RecordResult("false", file, TemperoryModelEveryTimes.FramesId, true);
 
                                 }
                             }
@@ -2151,7 +2151,7 @@ namespace PrireLix
         /// row is written only for "true", in any case, while the window is closed. With the window
         /// open a success is neither recorded nor logged, so a later scan uploads the file again.
         /// </summary>
-        private void PrintRes(string responseMessage, string file, string FramesId, bool differ = false)
+        private void RecordResult(string responseMessage, string file, string FramesId, bool differ = false)
         {
             try
             {
@@ -2168,7 +2168,7 @@ namespace PrireLix
                             OleDbConnection connection = msAccessDataProvider.dbConnection();//improvement
                             if (connection.State == ConnectionState.Closed) connection.Open();
                             // The row's four values must match the lookup in Recursion and
-                            // TempMethod exactly, including the quote replacement and the
+                            // UploadFile exactly, including the quote replacement and the
                             // empty-string fallback for null ids.
                             OleDbCommand command1 = new OleDbCommand("INSERT INTO Image_Url (uRL, frame_Id" +
                                                                       ", user_Token" +
@@ -2305,7 +2305,7 @@ namespace PrireLix
         /// <summary>
         /// Reads an EXIF date stored as text in the form "YYYY:MM:DD hh:mm:ss". Replacing only the
         /// first two colons gives "YYYY-MM-DD hh:mm:ss", which DateTime.Parse accepts; the time
-        /// colons must stay. Throws when the tag is absent or unparsable, and TempMethod then sends
+        /// colons must stay. Throws when the tag is absent or unparsable, and UploadFile then sends
         /// an empty string.
         /// </summary>
         public static DateTime GetDateTakenFromImage(string path)
