@@ -1610,13 +1610,13 @@ namespace PrireLix
             try
             {
 
-                XML TempXMl = XMlFileData();
+                XML objXml = XMlFileData();
                 if (Directory.Exists(FilePath) == false)
                 {
                     FennoLio.Data.ContentType.CurrentUploadedImage = "Complete";
                     return;
                 }
-                if (TempXMl.IsLogin == "1")
+                if (objXml.IsLogin == "1")
                 {
                     OleDbConnection connection = msAccessDataProvider.dbConnection();//improvement
                     // Lists only files directly in FilePath. Subfolders are handled after the loop
@@ -1626,7 +1626,7 @@ namespace PrireLix
                     {
                         var file = files[i];
 
-                        XML TemperoryModelEveryTime = XMlFileData();
+                        XML CurrentSettings = XMlFileData();
 
                         // UploadImageType is matched against the lower-cased full path, so the
                         // pattern must be written in lower case.
@@ -1641,7 +1641,7 @@ namespace PrireLix
                                 if (string.IsNullOrEmpty(FennoLio.Data.ContentType.PathWhenWindowOpend))
                                 {
                                     FennoLio.Data.ContentType.PathWhenWindowOpend = FilePath; 
-                                    LogFile(file, "false", TempXMl.FramesId);
+                                    LogFile(file, "false", objXml.FramesId);
                                     FennoLio.Data.ContentType.CurrentUploadedImage = "Paused";
                                     return;
                                 }
@@ -1652,7 +1652,7 @@ namespace PrireLix
                             }
                             try
                             {
-                                if (TemperoryModelEveryTime.Synchronize == "true" && TemperoryModelEveryTime.UserName != "" && TemperoryModelEveryTime.IsLogin == "1" && !FennoLio.Data.ContentType.IsWindowOpen && !FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull && !FennoLio.Data.ContentType.IsFrameDeleted)
+                                if (CurrentSettings.Synchronize == "true" && CurrentSettings.UserName != "" && CurrentSettings.IsLogin == "1" && !FennoLio.Data.ContentType.IsWindowOpen && !FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull && !FennoLio.Data.ContentType.IsFrameDeleted)
                                 {
                                     // The hash is part of the lookup key, so an edited file at the
                                     // same path counts as new.
@@ -1666,8 +1666,8 @@ namespace PrireLix
                                     // insert, or lookups never match.
                                     OleDbCommand command = new OleDbCommand("select Id from Image_Url where uRL=? and frame_Id=? and user_Token=? and ImgHashCode=?", connection);
                                     command.Parameters.AddWithValue("@uRL", file.Replace("'", "-"));
-                                    command.Parameters.AddWithValue("@frame_Id", TempXMl.FramesId ?? string.Empty);
-                                    command.Parameters.AddWithValue("@user_Token", TempXMl.secretToken ?? string.Empty);
+                                    command.Parameters.AddWithValue("@frame_Id", objXml.FramesId ?? string.Empty);
+                                    command.Parameters.AddWithValue("@user_Token", objXml.secretToken ?? string.Empty);
                                     command.Parameters.AddWithValue("@ImgHashCode", hashOfTheFile);
                                     OleDbDataReader objReader = command.ExecuteReader();
                                     bool isRecorded = objReader.Read();
@@ -1686,7 +1686,7 @@ namespace PrireLix
                                         }
                                         FennoLio.Data.ContentType.CurrentExecution.Add("Recursion-" + file, true);
 
-                                        UploadFile(file, Status, TemperoryModelEveryTime, frm);
+                                        UploadFile(file, Status, CurrentSettings, frm);
                                         // After the last file of the folder, the menu shows the
                                         // latest CurrentUploadedImage.
                                         if (i == files.Count() - 1)
@@ -1712,10 +1712,10 @@ namespace PrireLix
                                 }
                                 else
                                 {
-                                    while (TemperoryModelEveryTime.Synchronize == "false")
+                                    while (CurrentSettings.Synchronize == "false")
                                     {
                                         Thread.Sleep(60000);
-                                        TemperoryModelEveryTime = XMlFileData();
+                                        CurrentSettings = XMlFileData();
                                     }
                                 }
                             }
@@ -1794,17 +1794,10 @@ namespace PrireLix
         /// used for subfolder files and does not consult IsWindowOpen. Check false, used for the
         /// root folder, skips the file while the window is open.
         /// </summary>
-        private void UploadFile(string file, bool Check, XML TemperoryModelEveryTime, DorleRix.DorleRix frm)
+        private void UploadFile(string file, bool Check, XML CurrentSettings, DorleRix.DorleRix frm)
         {
             try
             {
-                #region Variable Declaration
-                XML TemperoryModelEveryTimes = TemperoryModelEveryTime;
-                #endregion
-
-
-
-
                 if (Regex.IsMatch(file.ToLower(), FennoLio.Data.ContentType.UploadImageType))
                 {
                     FileInfo info = new FileInfo(file);
@@ -1823,7 +1816,7 @@ namespace PrireLix
                     UpdateUploadingOnOff("true");
                     if (Check == true)
                     {
-                        if (TemperoryModelEveryTimes.Synchronize == "true" && TemperoryModelEveryTimes.UserName != "" && TemperoryModelEveryTimes.IsLogin == "1" && !FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull && !FennoLio.Data.ContentType.IsFrameDeleted)
+                        if (CurrentSettings.Synchronize == "true" && CurrentSettings.UserName != "" && CurrentSettings.IsLogin == "1" && !FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull && !FennoLio.Data.ContentType.IsFrameDeleted)
                         {
                             NameValueCollection PictureValue = new NameValueCollection();
                             PictureValue.Add("picture[]", file);
@@ -1846,8 +1839,8 @@ namespace PrireLix
                                 if (connection.State == ConnectionState.Closed) connection.Open();
                                 OleDbCommand command = new OleDbCommand("select Id from Image_Url where uRL=? and frame_Id=? and user_Token=? and ImgHashCode=?", connection);
                                 command.Parameters.AddWithValue("@uRL", file.Replace("'", "-"));
-                                command.Parameters.AddWithValue("@frame_Id", TemperoryModelEveryTimes.FramesId ?? string.Empty);
-                                command.Parameters.AddWithValue("@user_Token", TemperoryModelEveryTimes.secretToken ?? string.Empty);
+                                command.Parameters.AddWithValue("@frame_Id", CurrentSettings.FramesId ?? string.Empty);
+                                command.Parameters.AddWithValue("@user_Token", CurrentSettings.secretToken ?? string.Empty);
                                 command.Parameters.AddWithValue("@ImgHashCode", hashOfTheFile);
                                 OleDbDataReader objReader = command.ExecuteReader();
                                 bool isRecorded = objReader.Read();
@@ -1910,7 +1903,7 @@ namespace PrireLix
                                     // and s3NewFileName, so all three point to the same object.
                                     string ServerFileName = RenameFile(file);
                                     lstBI.Add(new BatchImages() { fileName = ServerFileName, filePath = file, fileType = "photo" });
-                                    var batchIDAndImageListRequest = new RequestBatchImages() { frameIds = TemperoryModelEveryTimes.FramesId, albumName = string.Empty, additionalInfo = "Windows Client 1.1", filesList = lstBI };
+                                    var batchIDAndImageListRequest = new RequestBatchImages() { frameIds = CurrentSettings.FramesId, albumName = string.Empty, additionalInfo = "Windows Client 1.1", filesList = lstBI };
                                     var batchIdAndImageListResponse = getBatchIDAndImageList(Urls.BeforeImagUpload.ToString(), PictureValues, batchIDAndImageListRequest);
 
                                     // The batch request must succeed first. It supplies batchId
@@ -1948,14 +1941,14 @@ namespace PrireLix
                                             {
                                                 picture_modified_date = getUploadedPicDateMod,
                                                 title = string.Empty,
-                                                framesId = TemperoryModelEveryTimes.FramesId,
+                                                framesId = CurrentSettings.FramesId,
                                                 batchId = batchIdAndImageListResponse.batchId,
                                                 imageuploadedType = "photo",
                                                 imageName = file.Split('\\').Last(),
                                                 imagelocation = file,
                                                 imageLati = getUploadedPicLatitude, //latitude,
                                                 imageLongi = getUploadedPicLongitude, //longitude,
-                                                imageTags = "sender:" + TemperoryModelEveryTimes.fullName + ",origin:windows",
+                                                imageTags = "sender:" + CurrentSettings.fullName + ",origin:windows",
                                                 oldFileName = file.Split('\\').Last(),
                                                 s3NewFileName = ServerFileName,
                                                 s3NewFileExtension = file.Split('\\').Last().Split('.').Last(),
@@ -1968,7 +1961,7 @@ namespace PrireLix
                                             var sharePhotosResponse = sharePhotosS3Direct(Urls.sharePhotosS3Direct.ToString(), PictureValues, lstRPS);
                                             if (sharePhotosResponse.status)
                                             {                                               
-                                                RecordResult("true", file, TemperoryModelEveryTimes.FramesId, false);
+                                                RecordResult("true", file, CurrentSettings.FramesId, false);
                                             }
                                         }
 
@@ -1977,7 +1970,7 @@ namespace PrireLix
                                 }
                                 else
                                 {
-                                    RecordResult("false", file, TemperoryModelEveryTimes.FramesId, true);
+                                    RecordResult("false", file, CurrentSettings.FramesId, true);
 
                                 }
                             }
@@ -2000,7 +1993,7 @@ namespace PrireLix
                     {
                         // Same flow as the Check branch, but it also requires the window to be
                         // closed.
-                        if (TemperoryModelEveryTimes.Synchronize == "true" && TemperoryModelEveryTimes.UserName != "" && TemperoryModelEveryTimes.IsLogin == "1" && !FennoLio.Data.ContentType.IsWindowOpen && !FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull && !FennoLio.Data.ContentType.IsFrameDeleted)
+                        if (CurrentSettings.Synchronize == "true" && CurrentSettings.UserName != "" && CurrentSettings.IsLogin == "1" && !FennoLio.Data.ContentType.IsWindowOpen && !FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull && !FennoLio.Data.ContentType.IsFrameDeleted)
                         {
                             NameValueCollection PictureValue = new NameValueCollection();
                             PictureValue.Add("picture[]", file);
@@ -2018,8 +2011,8 @@ namespace PrireLix
                                 if (connection.State == ConnectionState.Closed) connection.Open();
                                 OleDbCommand command = new OleDbCommand("select Id from Image_Url where uRL=? and frame_Id=? and user_Token=? and ImgHashCode=?", connection);
                                 command.Parameters.AddWithValue("@uRL", file.Replace("'", "-"));
-                                command.Parameters.AddWithValue("@frame_Id", TemperoryModelEveryTimes.FramesId ?? string.Empty);
-                                command.Parameters.AddWithValue("@user_Token", TemperoryModelEveryTimes.secretToken ?? string.Empty);
+                                command.Parameters.AddWithValue("@frame_Id", CurrentSettings.FramesId ?? string.Empty);
+                                command.Parameters.AddWithValue("@user_Token", CurrentSettings.secretToken ?? string.Empty);
                                 command.Parameters.AddWithValue("@ImgHashCode", hashOfTheFile);
                                 OleDbDataReader objReader = command.ExecuteReader();
                                 bool isRecorded = objReader.Read();
@@ -2068,7 +2061,7 @@ namespace PrireLix
                                     List<BatchImages> lstBI = new List<BatchImages>();
                                     string ServerFileName = RenameFile(file);
                                     lstBI.Add(new BatchImages() { fileName = ServerFileName, filePath = file, fileType = "photo" });
-                                    var batchIDAndImageListRequest = new RequestBatchImages() { frameIds = TemperoryModelEveryTimes.FramesId, albumName = string.Empty, additionalInfo = "Windows Client 1.1", filesList = lstBI };
+                                    var batchIDAndImageListRequest = new RequestBatchImages() { frameIds = CurrentSettings.FramesId, albumName = string.Empty, additionalInfo = "Windows Client 1.1", filesList = lstBI };
                                     var batchIdAndImageListResponse = getBatchIDAndImageList(Urls.BeforeImagUpload.ToString(), PictureValues, batchIDAndImageListRequest);
 
                                     if (batchIdAndImageListResponse.status)
@@ -2097,14 +2090,14 @@ namespace PrireLix
                                             {
                                                 picture_modified_date = getUploadedPicDateMod,
                                                 title = string.Empty,
-                                                framesId = TemperoryModelEveryTimes.FramesId,
+                                                framesId = CurrentSettings.FramesId,
                                                 batchId = batchIdAndImageListResponse.batchId,
                                                 imageuploadedType = "photo",
                                                 imageName = file.Split('\\').Last(),
                                                 imagelocation = file,
                                                 imageLati = getUploadedPicLatitude, //latitude,
                                                 imageLongi = getUploadedPicLongitude, //longitude,
-                                                imageTags = "sender:" + TemperoryModelEveryTimes.fullName + ",origin:windows",
+                                                imageTags = "sender:" + CurrentSettings.fullName + ",origin:windows",
                                                 oldFileName = file.Split('\\').Last(),
                                                 s3NewFileName = ServerFileName,
                                                 s3NewFileExtension = file.Split('\\').Last().Split('.').Last(),
@@ -2117,7 +2110,7 @@ namespace PrireLix
                                             var sharePhotosResponse = sharePhotosS3Direct(Urls.sharePhotosS3Direct.ToString(), PictureValues, lstRPS);
                                             if (sharePhotosResponse.status)
                                             {
-                                                RecordResult("true", file, TemperoryModelEveryTimes.FramesId, false);
+                                                RecordResult("true", file, CurrentSettings.FramesId, false);
                                             }
                                         }
 
@@ -2126,7 +2119,7 @@ namespace PrireLix
                                 }
                                 else
                                 {
-                                    RecordResult("false", file, TemperoryModelEveryTimes.FramesId, true);
+                                    RecordResult("false", file, CurrentSettings.FramesId, true);
 
                                 }
                             }
