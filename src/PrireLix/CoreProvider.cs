@@ -1406,7 +1406,6 @@ namespace PrireLix
                 FennoLio.Data.ContentType.IsRecursionRunning = true;
                 XML objXML = XMlFileData();
                 string UploadedImgPath = "";
-                string FolderOrDrive = objXML.SynchFrom;
                 if (objXML.SynchFrom == DriveSelection.MyFolder.ToString())
                 {
                     UploadedImgPath = objXML.UploadImagePath;
@@ -1470,12 +1469,12 @@ namespace PrireLix
             }
         }
         /// <summary>
-        /// Walks the folder list in order. FolderOrDrive holds the FolderSubFolder setting: "0"
+        /// Walks the folder list in order. FolderSubFolder is the setting of that name: "0"
         /// scans every entry, "1" only entries whose value is true, and any other value scans
         /// nothing. The entry equal to UploadedImgPath is scanned without subfolders; every other
         /// entry is scanned with them.
         /// </summary>
-        private void InternalRecursionProcess(Dictionary<string, bool> Lst, string UploadedImgPath, string FolderOrDrive,DorleRix.DorleRix frm)
+        private void InternalRecursionProcess(Dictionary<string, bool> Lst, string UploadedImgPath, string FolderSubFolder,DorleRix.DorleRix frm)
         {
 
             for (int i = 0; i < Lst.Count() ; i++)
@@ -1498,7 +1497,7 @@ namespace PrireLix
                     break;
                 }
 
-                if (FolderOrDrive == "0")
+                if (FolderSubFolder == "0")
                 {
                     if (!FennoLio.Data.ContentType.IsWindowOpen)
                     {
@@ -1522,7 +1521,7 @@ namespace PrireLix
                         
                     }
                 }
-                else if (FolderOrDrive == "1")
+                else if (FolderSubFolder == "1")
                 {
                     if (kvp.Value)
                     {
@@ -1605,13 +1604,13 @@ namespace PrireLix
         /// every file, so toggling sync, logging out or a frame-full flag takes effect between
         /// files.
         /// </summary>
-        private void Recursion(string FilePath, bool Status, DorleRix.DorleRix frm)
+        private void Recursion(string FolderPath, bool IncludeSubFolders, DorleRix.DorleRix frm)
         {
             try
             {
 
                 XML objXml = XMlFileData();
-                if (Directory.Exists(FilePath) == false)
+                if (Directory.Exists(FolderPath) == false)
                 {
                     FennoLio.Data.ContentType.CurrentUploadedImage = "Complete";
                     return;
@@ -1619,9 +1618,9 @@ namespace PrireLix
                 if (objXml.IsLogin == "1")
                 {
                     OleDbConnection connection = msAccessDataProvider.dbConnection();//improvement
-                    // Lists only files directly in FilePath. Subfolders are handled after the loop
-                    // when Status is true.
-                    string[] files = Directory.GetFiles(FilePath);
+                    // Lists only files directly in FolderPath. Subfolders are handled after the
+                    // loop when IncludeSubFolders is true.
+                    string[] files = Directory.GetFiles(FolderPath);
                     for (int i = 0; i < files.Count(); i++)
                     {
                         var file = files[i];
@@ -1640,7 +1639,7 @@ namespace PrireLix
                                 FennoLio.Data.ContentType.PathWhenWindowOpend = string.Empty;
                                 if (string.IsNullOrEmpty(FennoLio.Data.ContentType.PathWhenWindowOpend))
                                 {
-                                    FennoLio.Data.ContentType.PathWhenWindowOpend = FilePath; 
+                                    FennoLio.Data.ContentType.PathWhenWindowOpend = FolderPath; 
                                     LogFile(file, "false", objXml.FramesId);
                                     FennoLio.Data.ContentType.CurrentUploadedImage = "Paused";
                                     return;
@@ -1686,7 +1685,7 @@ namespace PrireLix
                                         }
                                         FennoLio.Data.ContentType.CurrentExecution.Add("Recursion-" + file, true);
 
-                                        UploadFile(file, Status, CurrentSettings, frm);
+                                        UploadFile(file, IncludeSubFolders, CurrentSettings, frm);
                                         // After the last file of the folder, the menu shows the
                                         // latest CurrentUploadedImage.
                                         if (i == files.Count() - 1)
@@ -1731,17 +1730,17 @@ namespace PrireLix
 
 
                     }
-                    // Subfolders are walked depth first, each with Status true, so the whole tree
-                    // below FilePath is scanned.
-                    if (Status == true)
+                    // Subfolders are walked depth first, each with IncludeSubFolders true, so the
+                    // whole tree below FolderPath is scanned.
+                    if (IncludeSubFolders == true)
                     {
-                        int j = Directory.GetDirectories(FilePath).Count();
+                        int j = Directory.GetDirectories(FolderPath).Count();
                         if (j > 0)
                         {
-                            string[] subFiles = Directory.GetDirectories(FilePath);
+                            string[] subFolders = Directory.GetDirectories(FolderPath);
                             for (int l = 0; l < j; l++)
                             {
-                                Recursion(subFiles[l], Status, frm);
+                                Recursion(subFolders[l], IncludeSubFolders, frm);
                             }
                         }
                     }
@@ -1790,11 +1789,11 @@ namespace PrireLix
             return attributes & ~attributesToRemove;
         }
         /// <summary>
-        /// Uploads one file in three steps: batch request, S3 upload, share request. Check true is
-        /// used for subfolder files and does not consult IsWindowOpen. Check false, used for the
-        /// root folder, skips the file while the window is open.
+        /// Uploads one file in three steps: batch request, S3 upload, share request. FromSubFolder
+        /// true is used for subfolder files and does not consult IsWindowOpen. FromSubFolder false,
+        /// used for the root folder, skips the file while the window is open.
         /// </summary>
-        private void UploadFile(string file, bool Check, XML CurrentSettings, DorleRix.DorleRix frm)
+        private void UploadFile(string file, bool FromSubFolder, XML CurrentSettings, DorleRix.DorleRix frm)
         {
             try
             {
@@ -1814,7 +1813,7 @@ namespace PrireLix
                     // "true" even when the file proves to be sent already.
                     UpdateUploadingOnOff("true");
                     UpdateUploadingOnOff("true");
-                    if (Check == true)
+                    if (FromSubFolder == true)
                     {
                         if (CurrentSettings.Synchronize == "true" && CurrentSettings.UserName != "" && CurrentSettings.IsLogin == "1" && !FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull && !FennoLio.Data.ContentType.IsFrameDeleted)
                         {
@@ -1991,8 +1990,8 @@ namespace PrireLix
                     }
                     else
                     {
-                        // Same flow as the Check branch, but it also requires the window to be
-                        // closed.
+                        // Same flow as the FromSubFolder branch, but it also requires the window to
+                        // be closed.
                         if (CurrentSettings.Synchronize == "true" && CurrentSettings.UserName != "" && CurrentSettings.IsLogin == "1" && !FennoLio.Data.ContentType.IsWindowOpen && !FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull && !FennoLio.Data.ContentType.IsFrameDeleted)
                         {
                             NameValueCollection PictureValue = new NameValueCollection();
