@@ -49,15 +49,15 @@ namespace PrireLix
         /// Any exception returns ContentType.ServerError; GetResponse throws WebException for error
         /// status codes and timeouts, so those land there too.
         /// </summary>
-        private string sendHttpRequest(string url, NameValueCollection values, NameValueCollection files = null, string framesId = "0", string FileName = "",string FilePath="", string latitue = "", string longitute = "", string pic_created="", string pic_modi="")
+        private string sendHttpRequest(string url, NameValueCollection values, NameValueCollection files = null, string framesId = "0", string FileName = "",string FilePath="", string latitude = "", string longitude = "", string pic_created="", string pic_modi="")
         {
             XML objXml = XMlFileData();
             try
             {
                 // NameValueCollection.Add never replaces an existing key. It appends another value
                 // under the same key.
-                values.Add("imageLati", latitue);
-                values.Add("imageLogi", longitute);
+                values.Add("imageLati", latitude);
+                values.Add("imageLogi", longitude);
                 values.Add("picture_taken_date", pic_created);
             }
             catch (Exception ex)
@@ -1315,8 +1315,8 @@ namespace PrireLix
                 // Values are joined without URL encoding. An '&', '=' or '+' inside the email or
                 // password changes the fields the server receives.
                 var parameters = "email=" + objXml.UserName + "&password=" + objXml.Password;
-                LoginResponse Resposne = HttpPostData(FennoLio.Data.Urls.LoginUrl, FennoLio.Data.ContentType.ContentType1, Verb.POST.ToString(), parameters);
-                return Resposne.Status;
+                LoginResponse Response = HttpPostData(FennoLio.Data.Urls.LoginUrl, FennoLio.Data.ContentType.ContentType1, Verb.POST.ToString(), parameters);
+                return Response.Status;
             }
             catch
             {
@@ -1560,8 +1560,8 @@ namespace PrireLix
             try
             {
                 string ParentPath = Directory.GetParent(SubFolderPath).ToString();
-                var flag = FennoLio.Data.ContentType.SubRoots.Where(a => a.Key == ParentPath).Count();
-                if (flag > 0)
+                var matchCount = FennoLio.Data.ContentType.SubRoots.Where(a => a.Key == ParentPath).Count();
+                if (matchCount > 0)
                 {
                     return ParentPath;
                 }
@@ -1914,16 +1914,16 @@ namespace PrireLix
                                         // An empty filesList gives null here, and the uniqueId
                                         // access that follows throws into the outer catch.
                                         BatchImages objBI = batchIdAndImageListResponse.filesList.FirstOrDefault();
-                                        bool flag = false;
+                                        bool isUploadedToS3 = false;
                                         try
                                         {
-                                            flag = DorleRix.AmazonUploader.sendMyFileToS3(file, FennoLio.Data.ContentType.bucketName, string.Empty, ServerFileName);
+                                            isUploadedToS3 = DorleRix.AmazonUploader.sendMyFileToS3(file, FennoLio.Data.ContentType.bucketName, string.Empty, ServerFileName);
                                         }
                                         catch (Exception ex)
                                         {
-                                            flag = false;
+                                            isUploadedToS3 = false;
                                         }
-                                        if (!flag) //if file failed to upload to amazon s3 then call webservice(markFileStatusAsFailed)
+                                        if (!isUploadedToS3) //if file failed to upload to amazon s3 then call webservice(markFileStatusAsFailed)
                                         {
                                             List<RequestFailedFile> failedFiles = new List<RequestFailedFile>();
                                             failedFiles.Add(new RequestFailedFile() { fileUniqueId = objBI.uniqueId });
@@ -1933,7 +1933,7 @@ namespace PrireLix
                                         // A file is recorded through RecordResult only after it
                                         // reached S3 and was shared. That record is what makes
                                         // later scans skip it.
-                                        if (flag)
+                                        if (isUploadedToS3)
                                         {
                                             List<RequestPhotoShare> lstRPS = new List<RequestPhotoShare>();
                                             lstRPS.Add(new RequestPhotoShare()
@@ -2066,23 +2066,23 @@ namespace PrireLix
                                     if (batchIdAndImageListResponse.status)
                                     {
                                         BatchImages objBI = batchIdAndImageListResponse.filesList.FirstOrDefault();
-                                        bool flag = false;
+                                        bool isUploadedToS3 = false;
                                         try
                                         {
-                                            flag = DorleRix.AmazonUploader.sendMyFileToS3(file, FennoLio.Data.ContentType.bucketName, string.Empty, ServerFileName);
+                                            isUploadedToS3 = DorleRix.AmazonUploader.sendMyFileToS3(file, FennoLio.Data.ContentType.bucketName, string.Empty, ServerFileName);
                                         }
                                         catch (Exception ex)
                                         {
-                                            flag = false;
+                                            isUploadedToS3 = false;
                                         }
-                                        if (!flag) //if file failed to upload to amazon s3 then call webservice(markFileStatusAsFailed)
+                                        if (!isUploadedToS3) //if file failed to upload to amazon s3 then call webservice(markFileStatusAsFailed)
                                         {
                                             List<RequestFailedFile> failedFiles = new List<RequestFailedFile>();
                                             failedFiles.Add(new RequestFailedFile() { fileUniqueId = objBI.uniqueId });
 
                                             var objIsMarked = reportFailedImageList(Urls.markFileStatusAsFailed.ToString(), PictureValues, failedFiles);
                                         }
-                                        if (flag)
+                                        if (isUploadedToS3)
                                         {
                                             List<RequestPhotoShare> lstRPS = new List<RequestPhotoShare>();
                                             lstRPS.Add(new RequestPhotoShare()
@@ -2308,7 +2308,7 @@ namespace PrireLix
             using (Image myImage = Image.FromStream(fs, false, false))
             {
                 PropertyItem propItem = myImage.GetPropertyItem(36867);
-                string dateTaken = r.Replace(Encoding.UTF8.GetString(propItem.Value), "-", 2);
+                string dateTaken = Colon.Replace(Encoding.UTF8.GetString(propItem.Value), "-", 2);
                 return DateTime.Parse(dateTaken);
             }
         }
@@ -2321,7 +2321,7 @@ namespace PrireLix
             using (Image myImage = Image.FromStream(fs, false, false))
             {
                 PropertyItem propItem = myImage.GetPropertyItem(306);
-                string dateTaken = r.Replace(Encoding.UTF8.GetString(propItem.Value), "-", 2);
+                string dateTaken = Colon.Replace(Encoding.UTF8.GetString(propItem.Value), "-", 2);
                 return DateTime.Parse(dateTaken);
             }
         }
@@ -2329,7 +2329,7 @@ namespace PrireLix
         /// One Regex is shared by both date readers; Regex instances may be used for matching from
         /// several threads.
         /// </summary>
-        static Regex r = new Regex(":");
+        static Regex Colon = new Regex(":");
         #endregion
         #endregion
 
