@@ -91,7 +91,6 @@ namespace PrireLix
                 // boundary to close the body.
                 byte[] boundarybytes = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "\r\n");
                 byte[] trailer = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
-                byte[] endbytes = System.Text.Encoding.ASCII.GetBytes("--" + boundary + "\r\n");
 
                 HttpWebRequest wr = (HttpWebRequest)WebRequest.Create(url);
                 wr.ContentType = "multipart/form-data; boundary=" + boundary;
@@ -199,7 +198,6 @@ namespace PrireLix
 
                 byte[] boundarybytes = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "\r\n");
                 byte[] trailer = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
-                byte[] endbytes = System.Text.Encoding.ASCII.GetBytes("--" + boundary + "\r\n");
 
                 HttpWebRequest wr = (HttpWebRequest)WebRequest.Create(url);
                 wr.ContentType = "multipart/form-data; boundary=" + boundary;
@@ -261,7 +259,6 @@ namespace PrireLix
 
                 byte[] boundarybytes = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "\r\n");
                 byte[] trailer = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
-                byte[] endbytes = System.Text.Encoding.ASCII.GetBytes("--" + boundary + "\r\n");
 
                 HttpWebRequest wr = (HttpWebRequest)WebRequest.Create(url);
                 wr.ContentType = "multipart/form-data; boundary=" + boundary;
@@ -319,7 +316,6 @@ namespace PrireLix
 
                 byte[] boundarybytes = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "\r\n");
                 byte[] trailer = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
-                byte[] endbytes = System.Text.Encoding.ASCII.GetBytes("--" + boundary + "\r\n");
 
                 HttpWebRequest wr = (HttpWebRequest)WebRequest.Create(url);
                 wr.ContentType = "multipart/form-data; boundary=" + boundary;
@@ -395,7 +391,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/ImagePath");
@@ -404,7 +399,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement ImagePath = document.CreateElement("ImagePath");
@@ -428,7 +422,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/SynchFrom");
@@ -437,7 +430,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement SynchFrom = document.CreateElement("SynchFrom");
@@ -476,7 +468,6 @@ namespace PrireLix
                 data = Reader.ReadToEnd();
                 Reader.Close();
                 httpWebResponse.Close();
-                var item = JsonConvert.DeserializeObject(data);                
                 var lst = new List<FrameList>();
                 JObject joResponse = JObject.Parse(data);
                 JObject ojObject = (JObject)joResponse["frames"];
@@ -509,7 +500,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/Frame");
@@ -518,7 +508,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement Frames = document.CreateElement("Frame");
@@ -541,7 +530,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/FrameId");
@@ -550,7 +538,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement FrameIdNode = document.CreateElement("FrameId");
@@ -572,7 +559,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/Status");
@@ -581,7 +567,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement StatusNode = document.CreateElement("Status");
@@ -603,7 +588,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/ImageNameList");
@@ -612,7 +596,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement ImageNameLists = document.CreateElement("ImageNameList");
@@ -634,12 +617,10 @@ namespace PrireLix
         private void LogFile(string FileName,string Status,string FramesId, bool differ =false)
         {
 
-            string log = "";
             try
             {
                 if (Status.ToString() == "true" || Status.ToString() == "True")
                 {
-                    FileStream fs = null;
                     string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                     string path = Path.Combine(AppPath, "Log.txt");
                     using (StreamWriter sw = new StreamWriter(path, true))
@@ -680,7 +661,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/username");
@@ -689,7 +669,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement username = document.CreateElement("username");
@@ -711,7 +690,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/password");
@@ -720,7 +698,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement password = document.CreateElement("password");
@@ -742,7 +719,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/NewFolderPath");
@@ -751,7 +727,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement NewFolderPath = document.CreateElement("NewFolderPath");
@@ -773,7 +748,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/MainFolderPath");
@@ -782,7 +756,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement MainFolderPath = document.CreateElement("MainFolderPath");
@@ -804,7 +777,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/NewImageName");
@@ -813,7 +785,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement NewImageName = document.CreateElement("NewImageName");
@@ -835,7 +806,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/FrameLoadCount");
@@ -844,7 +814,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement FrameLoadCount = document.CreateElement("FrameLoadCount");
@@ -866,7 +835,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/FrameCount");
@@ -875,7 +843,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement FrameCount = document.CreateElement("FrameCount");
@@ -897,7 +864,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/UploadingOnOff");
@@ -906,7 +872,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement UploadingOnOffNode = document.CreateElement("UploadingOnOff");
@@ -929,7 +894,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/IsLogin");
@@ -938,7 +902,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement ILogin = document.CreateElement("IsLogin");
@@ -961,7 +924,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/FolderSubFolder");
@@ -970,7 +932,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement FolderSubFolderNode = document.CreateElement("FolderSubFolder");
@@ -992,7 +953,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/IsFrameCapacityFull");
@@ -1001,7 +961,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement IsFrameCapacityFull = document.CreateElement("IsFrameCapacityFull");
@@ -1023,7 +982,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/OutOfCapacity");
@@ -1032,7 +990,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement OutOfCapacityNode = document.CreateElement("OutOfCapacity");
@@ -1130,7 +1087,6 @@ namespace PrireLix
 
                 byte[] boundarybytes = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "\r\n");
                 byte[] trailer = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
-                byte[] endbytes = System.Text.Encoding.ASCII.GetBytes("--" + boundary + "\r\n");
 
                 HttpWebRequest wr = (HttpWebRequest)WebRequest.Create(url);
                 wr.ContentType = "multipart/form-data; boundary=" + boundary;
@@ -1186,7 +1142,6 @@ namespace PrireLix
         {
             try
             {
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 XmlDocument document = new XmlDocument();
                 // Email is spliced into the markup rather than set through InnerText. A value
@@ -1280,7 +1235,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/synchronize");
@@ -1289,7 +1243,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement synchronize = document.CreateElement("synchronize");
@@ -1336,7 +1289,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 string path = Path.Combine(AppPath, "XMLDB.xml");
                 // Load throws when the file is absent, so a missing file lands in the catch and
@@ -1758,7 +1710,6 @@ namespace PrireLix
             try
             {
                 XmlDocument document = new XmlDocument();
-                string sPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                 document.Load(Path.Combine(AppPath, "XMLDB.xml"));
                 XmlNode node = document.SelectSingleNode("/item/IsCongratulationScreenOpen");
@@ -1767,7 +1718,6 @@ namespace PrireLix
                 {
                     XmlNode parentNode = node.ParentNode;
                     parentNode.RemoveChild(node);
-                    string newXml = document.OuterXml;
                     document.Save(Path.Combine(AppPath, "XMLDB.xml"));
                 }
                 XmlElement IsCongratulationScreenOpenNode = document.CreateElement("IsCongratulationScreenOpen");
@@ -1817,16 +1767,10 @@ namespace PrireLix
                     {
                         if (CurrentSettings.Synchronize == "true" && CurrentSettings.UserName != "" && CurrentSettings.IsLogin == "1" && !FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull && !FennoLio.Data.ContentType.IsFrameDeleted)
                         {
-                            NameValueCollection PictureValue = new NameValueCollection();
-                            PictureValue.Add("picture[]", file);
                             // PictureValues starts empty but is shared by the requests below. Each
                             // request appends its fields, so later requests also carry the fields
                             // of earlier ones.
                             NameValueCollection PictureValues = new NameValueCollection();
-
-                            NameValueCollection PictureValue1 = new NameValueCollection();
-                            PictureValue1.Add("picture[]", file);
-
 
                             try
                             {
@@ -1994,13 +1938,7 @@ namespace PrireLix
                         // be closed.
                         if (CurrentSettings.Synchronize == "true" && CurrentSettings.UserName != "" && CurrentSettings.IsLogin == "1" && !FennoLio.Data.ContentType.IsWindowOpen && !FennoLio.Data.ContentType.IsStopedUploadingWhileFrameFull && !FennoLio.Data.ContentType.IsFrameDeleted)
                         {
-                            NameValueCollection PictureValue = new NameValueCollection();
-                            PictureValue.Add("picture[]", file);
                             NameValueCollection PictureValues = new NameValueCollection();
-
-                            NameValueCollection PictureValue1 = new NameValueCollection();
-                            PictureValue1.Add("picture[]", file);
-
 
                             try
                             {
@@ -2147,7 +2085,6 @@ namespace PrireLix
         {
             try
             {
-                string message = "";
                 XML objXml = XMlFileData();
                 if (objXml.IsLogin == "1")
                 {
@@ -2180,7 +2117,6 @@ namespace PrireLix
                         {
                             // A failed insert is passed to LogFile as "false", which it does not
                             // write.
-                            message = ex.ToString();
                             LogFile(file, "false", FramesId);
                         }
                         #endregion
@@ -2342,7 +2278,6 @@ namespace PrireLix
             var formDataBoundary = "----WebKitFormBoundaryfM0OlqJ6DWUZ8dVj";
             XML objXml = XMlFileData();
             byte[] boundarybytes = Encoding.UTF8.GetBytes("\r\n--" + formDataBoundary + "\r\n");
-            byte[] endbytes = boundarybytes;
             HttpWebRequest wr = (HttpWebRequest)WebRequest.Create(url);
             wr.ContentType = "multipart/form-data; boundary=" + formDataBoundary;
             wr.Method = "POST";
