@@ -57,7 +57,7 @@ namespace DorleRix
             };
 
             // Success means only that no exception was thrown; the response is not inspected.
-            PutObjectResponse response = client.PutObject(request);
+            client.PutObject(request);
             return true;
         }
     }

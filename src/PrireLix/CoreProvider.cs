@@ -619,7 +619,7 @@ namespace PrireLix
 
             try
             {
-                if (Status.ToString() == "true" || Status.ToString() == "True")
+                if (Status == "true" || Status == "True")
                 {
                     string AppPath = FennoLio.Data.ContentType.ApplicationDataPath;
                     string path = Path.Combine(AppPath, "Log.txt");
@@ -1847,7 +1847,7 @@ namespace PrireLix
                                     string ServerFileName = RenameFile(file);
                                     lstBI.Add(new BatchImages() { fileName = ServerFileName, filePath = file, fileType = "photo" });
                                     var batchIDAndImageListRequest = new RequestBatchImages() { frameIds = CurrentSettings.FramesId, albumName = string.Empty, additionalInfo = "Windows Client 1.1", filesList = lstBI };
-                                    var batchIdAndImageListResponse = getBatchIDAndImageList(Urls.BeforeImagUpload.ToString(), PictureValues, batchIDAndImageListRequest);
+                                    var batchIdAndImageListResponse = getBatchIDAndImageList(Urls.BeforeImagUpload, PictureValues, batchIDAndImageListRequest);
 
                                     // The batch request must succeed first. It supplies batchId
                                     // and the uniqueId used by both the failure report and the
@@ -1872,7 +1872,7 @@ namespace PrireLix
                                             List<RequestFailedFile> failedFiles = new List<RequestFailedFile>();
                                             failedFiles.Add(new RequestFailedFile() { fileUniqueId = objBI.uniqueId });
 
-                                            var objIsMarked = reportFailedImageList(Urls.markFileStatusAsFailed.ToString(), PictureValues, failedFiles);
+                                            reportFailedImageList(Urls.markFileStatusAsFailed, PictureValues, failedFiles);
                                         }
                                         // A file is recorded through RecordResult only after it
                                         // reached S3 and was shared. That record is what makes
@@ -1901,7 +1901,7 @@ namespace PrireLix
                                                 uploadedType = "Windows client auto upload",
                                                 message = "Image uploaded into S3"
                                             });
-                                            var sharePhotosResponse = sharePhotosS3Direct(Urls.sharePhotosS3Direct.ToString(), PictureValues, lstRPS);
+                                            var sharePhotosResponse = sharePhotosS3Direct(Urls.sharePhotosS3Direct, PictureValues, lstRPS);
                                             if (sharePhotosResponse.status)
                                             {                                               
                                                 RecordResult("true", file, CurrentSettings.FramesId, false);
@@ -1999,7 +1999,7 @@ namespace PrireLix
                                     string ServerFileName = RenameFile(file);
                                     lstBI.Add(new BatchImages() { fileName = ServerFileName, filePath = file, fileType = "photo" });
                                     var batchIDAndImageListRequest = new RequestBatchImages() { frameIds = CurrentSettings.FramesId, albumName = string.Empty, additionalInfo = "Windows Client 1.1", filesList = lstBI };
-                                    var batchIdAndImageListResponse = getBatchIDAndImageList(Urls.BeforeImagUpload.ToString(), PictureValues, batchIDAndImageListRequest);
+                                    var batchIdAndImageListResponse = getBatchIDAndImageList(Urls.BeforeImagUpload, PictureValues, batchIDAndImageListRequest);
 
                                     if (batchIdAndImageListResponse.status)
                                     {
@@ -2018,7 +2018,7 @@ namespace PrireLix
                                             List<RequestFailedFile> failedFiles = new List<RequestFailedFile>();
                                             failedFiles.Add(new RequestFailedFile() { fileUniqueId = objBI.uniqueId });
 
-                                            var objIsMarked = reportFailedImageList(Urls.markFileStatusAsFailed.ToString(), PictureValues, failedFiles);
+                                            reportFailedImageList(Urls.markFileStatusAsFailed, PictureValues, failedFiles);
                                         }
                                         if (isUploadedToS3)
                                         {
@@ -2044,7 +2044,7 @@ namespace PrireLix
                                                 uploadedType = "Windows client auto upload",
                                                 message = "Image uploaded into S3"
                                             });
-                                            var sharePhotosResponse = sharePhotosS3Direct(Urls.sharePhotosS3Direct.ToString(), PictureValues, lstRPS);
+                                            var sharePhotosResponse = sharePhotosS3Direct(Urls.sharePhotosS3Direct, PictureValues, lstRPS);
                                             if (sharePhotosResponse.status)
                                             {
                                                 RecordResult("true", file, CurrentSettings.FramesId, false);
@@ -2151,7 +2151,7 @@ namespace PrireLix
                     StringBuilder sb = new StringBuilder();
                     foreach (byte b in hash)
                     {
-                        sb.Append(b.ToString("x2").ToLower());
+                        sb.Append(b.ToString("x2"));
                     }
                     return sb.ToString();
                 }
@@ -2185,7 +2185,7 @@ namespace PrireLix
         /// </summary>
         public static double ConvertDegreeAngleToDouble(double degrees, double minutes, double seconds)
         {
-            return (double)(degrees + (minutes / 60) + (seconds / 3600));
+            return degrees + (minutes / 60) + (seconds / 3600);
         }
 
         /// <summary>
