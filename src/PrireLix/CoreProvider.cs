@@ -1569,7 +1569,7 @@ namespace PrireLix
                 }
                 if (objXml.IsLogin == "1")
                 {
-                    OleDbConnection connection = msAccessDataProvider.dbConnection();//improvement
+                    OleDbConnection connection = msAccessDataProvider.dbConnection();
                     // Lists only files directly in FolderPath. Subfolders are handled after the
                     // loop when IncludeSubFolders is true.
                     string[] files = Directory.GetFiles(FolderPath);
@@ -1778,7 +1778,7 @@ namespace PrireLix
                                 // already recorded goes to RecordResult with differ true.
                                 string hashOfTheFile = Sha256HashFile(file);
 
-                                OleDbConnection connection = msAccessDataProvider.dbConnection();//improvement
+                                OleDbConnection connection = msAccessDataProvider.dbConnection();
                                 if (connection.State == ConnectionState.Closed) connection.Open();
                                 OleDbCommand command = new OleDbCommand("select Id from Image_Url where uRL=? and frame_Id=? and user_Token=? and ImgHashCode=?", connection);
                                 command.Parameters.AddWithValue("@uRL", file.Replace("'", "-"));
@@ -1840,7 +1840,6 @@ namespace PrireLix
                                         getUploadedPicDateMod = "";
                                     }
 
-                                    //Amazon Implementation Start
                                     List<BatchImages> lstBI = new List<BatchImages>();
                                     // One server name serves as the batch file name, the S3 key
                                     // and s3NewFileName, so all three point to the same object.
@@ -1909,7 +1908,6 @@ namespace PrireLix
                                         }
 
                                     }
-                                    //Amazon Implementation End
                                 }
                                 else
                                 {
@@ -1944,7 +1942,7 @@ namespace PrireLix
                             {
                                 string hashOfTheFile = Sha256HashFile(file);
 
-                                OleDbConnection connection = msAccessDataProvider.dbConnection();//improvement
+                                OleDbConnection connection = msAccessDataProvider.dbConnection();
                                 if (connection.State == ConnectionState.Closed) connection.Open();
                                 OleDbCommand command = new OleDbCommand("select Id from Image_Url where uRL=? and frame_Id=? and user_Token=? and ImgHashCode=?", connection);
                                 command.Parameters.AddWithValue("@uRL", file.Replace("'", "-"));
@@ -1994,7 +1992,6 @@ namespace PrireLix
                                         getUploadedPicDateMod = "";
                                     }
 
-                                    //Amazon Implementation Start
                                     List<BatchImages> lstBI = new List<BatchImages>();
                                     string ServerFileName = RenameFile(file);
                                     lstBI.Add(new BatchImages() { fileName = ServerFileName, filePath = file, fileType = "photo" });
@@ -2052,7 +2049,6 @@ namespace PrireLix
                                         }
 
                                     }
-                                    //Amazon Implementation End
                                 }
                                 else
                                 {
@@ -2090,11 +2086,10 @@ namespace PrireLix
                 {
                     if (responseMessage.ToLower() == "true" && !FennoLio.Data.ContentType.IsWindowOpen)
                     {                        
-                        #region Mobile Access Changes
                         string hashOfTheFile = Sha256HashFile(file);
                         try
                         {
-                            OleDbConnection connection = msAccessDataProvider.dbConnection();//improvement
+                            OleDbConnection connection = msAccessDataProvider.dbConnection();
                             if (connection.State == ConnectionState.Closed) connection.Open();
                             // The row's four values must match the lookup in Recursion and
                             // UploadFile exactly, including the quote replacement and the
@@ -2119,7 +2114,6 @@ namespace PrireLix
                             // write.
                             LogFile(file, "false", FramesId);
                         }
-                        #endregion
                     }
                     else if (differ)
                     {
