@@ -55,7 +55,7 @@ namespace DorleRix
             txtFolder.Text = objXml.UploadImagePath;
             chkSubFolders.Checked = objXml.FolderSubFolder == "0";
             chkSync.Checked = objXml.Synchronize == "true";
-            var frames = core.LoadFrames(Urls.FrameList, ContentType.ContentType1, Verb.POST.ToString());
+            var frames = core.LoadFrames(Urls.FrameList, ContentType.FormUrlEncoded, Verb.POST.ToString());
             cmbFrame.Items.Clear();
             cmbFrame.Items.AddRange(frames.ToArray());
             cmbFrame.SelectedItem = frames.FirstOrDefault(f => f.FramesId == objXml.FramesId);

@@ -1268,7 +1268,7 @@ namespace PrireLix
                 // Values are joined without URL encoding. An '&', '=' or '+' inside the email or
                 // password changes the fields the server receives.
                 var parameters = "email=" + objXml.UserName + "&password=" + objXml.Password;
-                LoginResponse Response = HttpPostData(FennoLio.Data.Urls.LoginUrl, FennoLio.Data.ContentType.ContentType1, Verb.POST.ToString(), parameters);
+                LoginResponse Response = HttpPostData(FennoLio.Data.Urls.LoginUrl, FennoLio.Data.ContentType.FormUrlEncoded, Verb.POST.ToString(), parameters);
                 return Response.Status;
             }
             catch

@@ -73,7 +73,7 @@ namespace DorleRix.Tests
         public void LoadFramesListsTheAccountsFrames()
         {
             SignIn();
-            List<FrameList> frames = core.LoadFrames(Urls.FrameList, ContentType.ContentType1, "POST");
+            List<FrameList> frames = core.LoadFrames(Urls.FrameList, ContentType.FormUrlEncoded, "POST");
 
             Assert.Equal(new[] { "Living room", "Kitchen" }, frames.Select(f => f.Frame_Name));
             Assert.Equal(new[] { "101", "102" }, frames.Select(f => f.FramesId));

@@ -6,8 +6,8 @@ namespace FennoLio.Data
 {
     public class ContentType
     {
-        public static string ContentType1 = "application/x-www-form-urlencoded";
-        public static string ContentType2 = "multipart/form-data";
+        public static string FormUrlEncoded = "application/x-www-form-urlencoded";
+        public static string MultipartFormData = "multipart/form-data";
 
         public static int IsDorleRixScreenOpen = 0;
         public static string CurrentUploadedImage = "...";
