@@ -2283,7 +2283,7 @@ namespace PrireLix
             wr.Timeout = 60000;
             Stream rs = wr.GetRequestStream();
 
-            string formitem; byte[] formitembytes;
+            string formitem;
             foreach (string key in nvc.Keys)
             {
                 rs.Write(boundarybytes, 0, boundarybytes.Length);
