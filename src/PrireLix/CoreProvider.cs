@@ -1220,7 +1220,6 @@ namespace PrireLix
             }
             catch (Exception ex)
             {
-                ex.Message.ToString();
             }
         }
         private void CopyFileToGAC(string NewPath)
@@ -1417,7 +1416,6 @@ namespace PrireLix
             }
             catch (Exception ex)
             {
-                ex.Message.ToString();
             }
         }
         /// <summary>
@@ -1761,7 +1759,6 @@ namespace PrireLix
                     FileAttributes attributes = File.GetAttributes(file);
                     // Marks uploading as on before the duplicate check, so the setting reads
                     // "true" even when the file proves to be sent already.
-                    UpdateUploadingOnOff("true");
                     UpdateUploadingOnOff("true");
                     if (FromSubFolder == true)
                     {
