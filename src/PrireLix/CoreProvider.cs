@@ -1403,8 +1403,7 @@ namespace PrireLix
                     // per call.
                     if (FennoLio.Data.ContentType.TempSubRoots.Count() > 0)
                     {
-                        var tempSubRoots2 = FennoLio.Data.ContentType.TempSubRoots;
-                        InternalRecursionProcess(tempSubRoots2, objXML.UploadImagePath, objXML.FolderSubFolder, frm);
+                        InternalRecursionProcess(FennoLio.Data.ContentType.TempSubRoots, objXML.UploadImagePath, objXML.FolderSubFolder, frm);
 
                         FennoLio.Data.ContentType.TempSubRoots = new Dictionary<string, bool>();
                     }
@@ -2314,10 +2313,10 @@ namespace PrireLix
             try
             {
                 wresp = wr.GetResponse();
-                Stream stream2 = wresp.GetResponseStream();
-                StreamReader reader2 = new StreamReader(stream2);
-                string resp = reader2.ReadToEnd();
-                reader2.Close();
+                Stream stream = wresp.GetResponseStream();
+                StreamReader reader = new StreamReader(stream);
+                string resp = reader.ReadToEnd();
+                reader.Close();
                 wresp.Close();
 
                 return resp;
