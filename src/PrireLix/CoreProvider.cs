@@ -304,12 +304,12 @@ namespace PrireLix
         /// returns status false, and UploadFile then does not record the file, so
         /// a later scan tries it again.
         /// </summary>
-        private ResponsePhotoShare sharePhotosS3Direct(string url, NameValueCollection values, List<RequestPhotoShare> objRB)
+        private ResponsePhotoShare sharePhotosS3Direct(string url, NameValueCollection values, List<RequestPhotoShare> lstRPS)
         {
             XML objXml = XMlFileData();
             try
             {
-                values.Add("filesArray", JsonConvert.SerializeObject(objRB));
+                values.Add("filesArray", JsonConvert.SerializeObject(lstRPS));
 
 
                 string boundary = "----------------------------" + DateTime.Now.Ticks.ToString("x");
@@ -1074,13 +1074,13 @@ namespace PrireLix
         /// Uses the same multipart layout as sendHttpRequest, with email and password appended to
         /// the caller's collection. Any failure returns Status false.
         /// </summary>
-        public FennoLio.Model.LoginResponse getLoginState(string url, System.Collections.Specialized.NameValueCollection values, LoginRequest objRB)
+        public FennoLio.Model.LoginResponse getLoginState(string url, System.Collections.Specialized.NameValueCollection values, LoginRequest objLR)
         {
             XML objXml = XMlFileData();
             try
             {
-                values.Add("email", objRB.email);
-                values.Add("password", objRB.password);
+                values.Add("email", objLR.email);
+                values.Add("password", objLR.password);
 
 
                 string boundary = "----------------------------" + DateTime.Now.Ticks.ToString("x");
