@@ -1655,8 +1655,6 @@ namespace PrireLix
 
                                         }
                                     }
-
-                                    connection.Close();
                                 }
                                 else
                                 {
